@@ -261,7 +261,7 @@ namespace com.obvolor.EPCF.IMGD
             proInfo.Name = "一次申报";
             proInfo.Type = "false";
             string strLocation = System.Reflection.Assembly.GetEntryAssembly().Location;
-            strLocation = strLocation.Substring(0, strLocation.LastIndexOf("\\") + 1) + "\\PlugIn\\IMGD\\";
+            strLocation = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(strLocation), "PlugIn", "IMGD") + System.IO.Path.DirectorySeparatorChar;
             System.Reflection.AssemblyName dllName = System.Reflection.AssemblyName.GetAssemblyName(strLocation + "IMGD.dll");
             proInfo.Ver = dllName.Version.ToString();	//产品版本号
             System.IO.FileInfo fInfo = new System.IO.FileInfo(strLocation + "IMGD.dll");

@@ -23,7 +23,7 @@ namespace com.obvolor.EPCF.IMGD.Data
 
 			m_strName = strName.Trim();
 			m_strFilePath = m_strName+".IMGD";
-			int idx = m_strFilePath.LastIndexOf("\\");
+			int idx = m_strFilePath.LastIndexOf(Path.DirectorySeparatorChar);
 			if(idx!=-1)
 			{
 				m_strPurePath = m_strFilePath.Substring(0,idx);
@@ -212,7 +212,7 @@ namespace com.obvolor.EPCF.IMGD.Data
                 }
                 string strValue = xn["Value"].FirstChild.Value;
                 string[] arrString = strValue.Split('\'');
-                byte[] arrBytRet = new byte[arrString.Length];
+                byte[] arrBytRet = new byte[arrString.Length - 1];
                 for (int i = 0; i < (arrString.Length - 1); i++)
                 {
                     arrBytRet[i] = System.Convert.ToByte(arrString[i]);

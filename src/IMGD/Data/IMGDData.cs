@@ -15,10 +15,10 @@ namespace com.obvolor.EPCF.IMGD.Data
         {
             string strPath = "";
             string strLocation = System.Reflection.Assembly.GetEntryAssembly().Location;
-            int lastIndex = strLocation.LastIndexOf("\\");
+            int lastIndex = strLocation.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             if (lastIndex != -1)
             {
-                strPath = strLocation.Substring(0, lastIndex) + "\\Plugin\\IMGD\\";
+                strPath = System.IO.Path.Combine(strLocation.Substring(0, lastIndex), "Plugin", "IMGD") + System.IO.Path.DirectorySeparatorChar;
             }
             m_strConfig = strPath + m_strConfig;
         }
