@@ -42,7 +42,7 @@ namespace com.obvolor.EPCF.IMGD.Tests
 			return form.Controls.OfType<AxWebBrowser>().Single();
 		}
 
-		//记下浏览器的每一次导航
+		//记下浏览器的每一次导航，不在界面线程上的导航另作标记
 		private static List<string> Moves(IMGDForm form)
 		{
 			List<string> moves = new List<string>();
@@ -51,7 +51,7 @@ namespace com.obvolor.EPCF.IMGD.Tests
 			{
 				if (e.command == (int)SHDocVw.CommandStateChangeConstants.CSC_NAVIGATEBACK)
 				{
-					moves.Add(browser.LocationURL);
+					moves.Add((browser.InvokeRequired ? "非界面线程: " : "") + browser.LocationURL);
 				}
 			};
 			return moves;
@@ -197,7 +197,8 @@ namespace com.obvolor.EPCF.IMGD.Tests
 			{
 				moves.Clear();
 				Click(toolBar, strTag);
-				Pump(() => moves.Contains(VPN_URL));
+				Pump(() => moves.Count >= 2);
+				Assert.Equal(new[] { "about:blank", VPN_URL }, moves.Take(2));
 			}
 
 			Click(toolBar, "Exit");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using com.obvolor.EPCF.IMGD.Data;
 using Xunit;
 
@@ -18,6 +19,8 @@ namespace com.obvolor.EPCF.IMGD.Tests
 			data.LoginId = "user";
 			data.Password = "pw";
 			data.IsVPN = "0";
+			data.Password = "";
+			data.Password = "pw";
 
 			IMGDData later = new IMGDData();
 			later.Init();
@@ -50,6 +53,38 @@ namespace com.obvolor.EPCF.IMGD.Tests
 			config.Open();
 			Assert.False(config.HaveProPerty("Gone"));
 			Assert.True(config.HaveProPerty("Text"));
+		}
+
+		[Fact]
+		public void CConfigSavesWhereItsPathNamesAndNeverThrowsFromItsFinalizer()
+		{
+			string strFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(strFolder);
+			string strOldDirectory = Environment.CurrentDirectory;
+			try
+			{
+				//只有文件名时在当前目录
+				Environment.CurrentDirectory = strFolder;
+				CConfig config = new CConfig("bare");
+				config.Open();
+				Assert.True(File.Exists(Path.Combine(strFolder, "bare.IMGD")));
+
+				//改了路径则保存到新目录
+				config = new CConfig(Path.Combine(strFolder, "old", "test"));
+				config.FilePathName = Path.Combine(strFolder, "new", "test");
+				config.Open();
+				Assert.True(File.Exists(Path.Combine(strFolder, "new", "test.IMGD")));
+
+				//保存失败时析构不抛出异常
+				config.SetProperty("Text", "x");
+				Directory.Delete(Path.Combine(strFolder, "new"), true);
+				Assert.ThrowsAny<Exception>(() => config.Close());
+				typeof(CConfig).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(config, null);
+			}
+			finally
+			{
+				Environment.CurrentDirectory = strOldDirectory;
+			}
 		}
 	}
 }

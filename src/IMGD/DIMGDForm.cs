@@ -401,7 +401,7 @@ namespace com.obvolor.EPCF.IMGD
             {
                 th.Abort();
             }
-            th = new System.Threading.Thread(RefeshBanner);
+            th = new System.Threading.Thread(delegate() { this.BeginInvoke(new MethodInvoker(RefeshBanner)); });	//浏览器控件只在界面线程上导航
             th.IsBackground = true;
             th.Start();
 		}
@@ -417,7 +417,7 @@ namespace com.obvolor.EPCF.IMGD
             {
                 th.Abort();
             }
-            th = new System.Threading.Thread(RefeshBanner);
+            th = new System.Threading.Thread(delegate() { this.BeginInvoke(new MethodInvoker(RefeshBanner)); });	//浏览器控件只在界面线程上导航
             th.IsBackground = true;
             th.Start();
 		}

@@ -61,40 +61,24 @@ namespace AxSHDocVw
 
 		public void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers)
 		{
-			OnUIThread(delegate
-			{
-				m_History.RemoveRange(m_iIndex + 1, m_History.Count - m_iIndex - 1);
-				m_History.Add(URL);
-				Go(m_History.Count - 1);
-			});
+			m_History.RemoveRange(m_iIndex + 1, m_History.Count - m_iIndex - 1);
+			m_History.Add(URL);
+			Go(m_History.Count - 1);
 		}
 
 		public void GoBack()
 		{
-			OnUIThread(delegate { Go(m_iIndex - 1); });
+			Go(m_iIndex - 1);
 		}
 
 		public void GoForward()
 		{
-			OnUIThread(delegate { Go(m_iIndex + 1); });
+			Go(m_iIndex + 1);
 		}
 
 		public void Stop()
 		{
 			Console.WriteLine("AxWebBrowser: 停止（没有进行中的导航）");
-		}
-
-		//和真正的控件一样，别的线程的调用都在控件的界面线程上执行
-		private void OnUIThread(MethodInvoker call)
-		{
-			if (InvokeRequired)
-			{
-				Invoke(call);
-			}
-			else
-			{
-				call();
-			}
 		}
 
 		private void Go(int iIndex)

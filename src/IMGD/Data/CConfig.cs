@@ -10,7 +10,7 @@ namespace com.obvolor.EPCF.IMGD.Data
 		string m_strFilePath;
 		XmlDocument m_clsXD = null;
 		bool m_bHaveChanged = false;
-		string m_strPurePath = "";
+		string m_strPurePath = ".";	//只有文件名时为当前目录
 		//***********************************************
 		//Name:CConfig
 		//Function:构造函数
@@ -35,6 +35,7 @@ namespace com.obvolor.EPCF.IMGD.Data
 			set
 			{
                 m_strFilePath = value + ".IMGD";
+                m_strPurePath = Path.GetDirectoryName(Path.GetFullPath(m_strFilePath));
 			}
 		}
         //************************************************
@@ -46,7 +47,14 @@ namespace com.obvolor.EPCF.IMGD.Data
         //************************************************
         ~CConfig()
         {
-            Close();
+            try
+            {
+                Close();
+            }
+            catch
+            {
+                //析构时保存失败，不能再抛出异常
+            }
         }
         //************************************************
         //Name:Open
@@ -146,7 +154,7 @@ namespace com.obvolor.EPCF.IMGD.Data
                     throw new Exception("不存在的信息项");
 
                 }
-                return xn["Value"].FirstChild.Value;
+                return xn["Value"].InnerText;
             }
             catch
             {
@@ -210,7 +218,7 @@ namespace com.obvolor.EPCF.IMGD.Data
                     throw new Exception("不存在的信息项");
 
                 }
-                string strValue = xn["Value"].FirstChild.Value;
+                string strValue = xn["Value"].InnerText;
                 string[] arrString = strValue.Split('\'');
                 byte[] arrBytRet = new byte[arrString.Length - 1];
                 for (int i = 0; i < (arrString.Length - 1); i++)
@@ -267,7 +275,7 @@ namespace com.obvolor.EPCF.IMGD.Data
                 else
                 //如果存在则直接赋值
                 {
-                    xn["Value"].FirstChild.Value = strValue;
+                    xn["Value"].InnerText = strValue;
                     xn["Type"].FirstChild.Value = "string";
                 }
                 m_bHaveChanged = true;
@@ -333,7 +341,7 @@ namespace com.obvolor.EPCF.IMGD.Data
                 else
                 //如果存在则直接赋值
                 {
-                    xn["Value"].FirstChild.Value = strValue;
+                    xn["Value"].InnerText = strValue;
                     xn["Type"].FirstChild.Value = "byte[]";
                 }
                 m_bHaveChanged = true;
