@@ -343,7 +343,7 @@ namespace com.obvolor.EPCF.IMGD
         /// <param name="m_MainHandler"></param>
         public override void Initialize(IMainHandler m_MainHandler)
         {
-            m_strEPCFID = m_MainHandler.GetEPCFUserInfo().UserID; ;
+            m_strEPCFID = m_MainHandler.GetEPCFUserInfo().UserID;
             m_strErrorPage = m_MainHandler.GetEPCFUserInfo().GetPlugInSysPath("IMGD") + "action.html";
             m_Data.Init();
         }
